@@ -14,7 +14,7 @@ using System.IO;
 
 namespace ServiceTechnician
 {
-    [Activity(Theme = "@android:style/Theme.Holo.Light.NoActionBar.Fullscreen", ScreenOrientation = ScreenOrientation.Portrait)]
+    [Activity(MainLauncher = true, Theme = "@android:style/Theme.Holo.Light.NoActionBar.Fullscreen", ScreenOrientation = ScreenOrientation.Portrait)]
     public class MainActivity : Activity
     {
         ProgressBar progress;
