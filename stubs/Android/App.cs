@@ -10,7 +10,7 @@ using Android.Views;
 namespace Android.App
 {
     public enum Result { Canceled = 0, Ok = -1 }
-    public enum ProgressDialogStyle { Spinner = 0, Horizontal = 1 }
+    public enum ProgressDialogStyle { Spinner = 0 }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class ActivityAttribute : Attribute

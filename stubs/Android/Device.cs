@@ -210,7 +210,7 @@ namespace Android
             var dialog = Dialog as AlertDialog ?? throw new InvalidOperationException("no dialog");
             var button = dialog.Buttons.FirstOrDefault(b => b.Text == text);
             if (button.Text == null) throw new InvalidOperationException("no button " + text);
-            Run(() => { dialog.Hide(); button.Handler?.Invoke(dialog, new DialogClickEventArgs(dialog.Buttons.IndexOf(button))); });
+            Run(() => { dialog.Hide(); button.Handler?.Invoke(dialog, new DialogClickEventArgs()); });
         }
 
         // Picks a date in the open date picker (not after its MaxDate).

@@ -126,9 +126,9 @@ namespace Android.Provider
 
 namespace Android.Locations
 {
-    public enum Accuracy { Fine = 1, Coarse = 2 }
-    public enum Power { Low = 1, Medium = 2, High = 3 }
-    public enum Availability { OutOfService, TemporarilyUnavailable, Available }
+    public enum Accuracy { Coarse = 2 }
+    public enum Power { Medium = 2 }
+    public enum Availability { Available = 2 }
 
     public class Criteria : Java.Lang.Object
     {
@@ -170,7 +170,7 @@ namespace Android.Locations
 
 namespace Android.Content.PM
 {
-    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
+    public enum ScreenOrientation { Portrait = 1 }
     public enum PackageInfoFlags { MatchDefaultOnly = 65536 }
     public class ResolveInfo : Java.Lang.Object { }
 
@@ -228,7 +228,6 @@ namespace Android.Content
         internal readonly Dictionary<string, object> Extras = new Dictionary<string, object>();
         internal Type Component;
 
-        public Intent() { }
         public Intent(string action) { Action = action; }
         public Intent(string action, Android.Net.Uri uri) { Action = action; Data = uri; }
         public Intent(Context context, Type type) { Component = type; }
@@ -241,9 +240,5 @@ namespace Android.Content
         public override string ToString() => Action + " " + Data;
     }
 
-    public class DialogClickEventArgs : EventArgs
-    {
-        public DialogClickEventArgs(int which) { Which = which; }
-        public int Which { get; }
-    }
+    public class DialogClickEventArgs : EventArgs { }
 }

@@ -63,7 +63,7 @@ namespace Android.Widget
     public class TextView : View
     {
         string text;
-        public enum BufferType { Normal, Editable, Spannable }
+        public enum BufferType { Normal }
         public string Text { get => text ?? ""; set { text = value; TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs()); } }
         public string Hint { get; set; }
         public Color? TextColor { get; private set; }
@@ -154,7 +154,6 @@ namespace Android.Widget
     public class Spinner : AdapterView
     {
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-        public int SelectedItemPosition => Selected;
         public void SetSelection(int position)
         {
             if (position == Selected) return;
@@ -209,14 +208,14 @@ namespace Android.Graphics
         public int Width => Image.Width;
         public int Height => Image.Height;
 
-        public enum CompressFormat { Jpeg, Png, Webp }
+        public enum CompressFormat { Jpeg }
 
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) =>
             new Bitmap(new System.Drawing.Bitmap(src.Image, dstWidth, dstHeight));
 
         public bool Compress(CompressFormat format, int quality, Stream stream)
         {
-            var codec = ImageCodecInfo.GetImageEncoders().First(c => c.FormatID == (format == CompressFormat.Png ? ImageFormat.Png : ImageFormat.Jpeg).Guid);
+            var codec = ImageCodecInfo.GetImageEncoders().First(c => c.FormatID == ImageFormat.Jpeg.Guid);
             var parameters = new EncoderParameters(1) { Param = { [0] = new EncoderParameter(Encoder.Quality, (long)quality) } };
             Image.Save(stream, codec, parameters);
             return true;
@@ -254,7 +253,6 @@ namespace Android.Graphics.Drawables
 
     public class ColorDrawable : Drawable
     {
-        public ColorDrawable(Color color) { Color = color; }
-        public Color Color { get; }
+        public ColorDrawable(Color color) { }
     }
 }
