@@ -80,8 +80,8 @@ namespace ServiceTechnician
             try
             {
 
-                SQLiteConnection db = new SQLiteConnection(clsCommon.dbpath, false);
-                SQLiteConnection clDb = new SQLiteConnection(clsCommon.dbpath, false);
+                using SQLiteConnection db = new SQLiteConnection(clsCommon.dbpath, false);
+                using SQLiteConnection clDb = new SQLiteConnection(clsCommon.dbpath, false);
                 // Only rows with Flag '0' count as pending. On a SQLiteException the method
                 // returns an empty list instead of throwing.
                 OfflineComplaint = db.Query<clsOfflineComplaintList>("SELECT * FROM clsOfflineComplaintList where Flag = '0'").ToList();
@@ -190,7 +190,7 @@ namespace ServiceTechnician
                             phone1.SetData(Android.Net.Uri.Parse("tel:" + textPhoneNo.Text));
                             context.StartActivity(phone1);
                         });
-                        ab.SetNegativeButton("Cancel", (object db, DialogClickEventArgs dn) => { Dispose(); });
+                        ab.SetNegativeButton("Cancel", (object db, DialogClickEventArgs dn) => { ((Dialog)db).Dismiss(); });
                         ab.Show();
                     }
                     catch (Exception et)

@@ -69,9 +69,9 @@ namespace ServiceTechnician
 
             string val = await CheckInitials();
             progress.Visibility = ViewStates.Gone;
-            // Every value other than "1", "2" or "3", including "0" from a failed read, falls to
-            // the last branch and is treated as a technician ID.
-            if (val == "1")
+            // "0" from a failed read shows the login area like "1", so signing in again writes a
+            // new identity. Every value other than "0", "1", "2" or "3" is a technician ID.
+            if (val == "1" || val == "0")
             {
                 txtLoaderText.Visibility = ViewStates.Gone;
                 layoutLogin.Visibility = ViewStates.Visible;
@@ -111,15 +111,23 @@ namespace ServiceTechnician
                 txtLoaderText.Visibility = ViewStates.Visible;
 
 
-                await this.LoadDatabase(val);
+                int loaded = await this.LoadDatabase(val);
 
                 progress.Visibility = ViewStates.Gone;
                 
-
-                StartActivity(typeof(clsHomeScreen));
-                // Finishing removes the splash from the back stack, so Back on the home screen
-                // does not return here.
-                Finish();
+                // A failed load is reported; the stored calls can still be worked offline.
+                if (loaded == 2)
+                {
+                    Toast.MakeText(this, "Error occured while connecting to server, Please try after sometime!", ToastLength.Long).Show();
+                }
+                // On 3 the update prompt stays on this screen.
+                if (loaded != 3)
+                {
+                    StartActivity(typeof(clsHomeScreen));
+                    // Finishing removes the splash from the back stack, so Back on the home screen
+                    // does not return here.
+                    Finish();
+                }
             }
 
             // The click handler is attached only when the login area was shown above. In every
@@ -130,9 +138,9 @@ namespace ServiceTechnician
                 {
                     if (Online)
                     {
-                        // 1 means success, 2 means no matching user, and 0 means empty input or an
-                        // error. Only 1 proceeds, and both 0 and 2 show the mismatch toast after
-                        // any toast from checkLogin.
+                        // 1 means success, 2 means no matching user, and 0 means empty input, an
+                        // error or the update prompt, each already told by checkLogin. Only 1
+                        // proceeds, and only 2 shows the mismatch toast.
                         int count = await checkLogin();
 
                         if (count == 1)
@@ -140,7 +148,7 @@ namespace ServiceTechnician
                             StartActivity(typeof(clsHomeScreen));
                             Finish();
                         }
-                        else
+                        else if (count == 2)
                         {
                             Toast.MakeText(this, "Username Password doesn't match!", ToastLength.Long).Show();
                         }
@@ -222,8 +230,8 @@ namespace ServiceTechnician
 
         async Task<int> AuthenticateUser(string UserName, string Passwd)
         {
-            // Failures are caught and reported as 1, and dsUser keeps its earlier value. That is
-            // null on the first attempt, so callers must not trust dsUser after a failed call.
+            // Failures are caught and reported as 1, and dsUser is then null, so a stale result of an
+            // earlier attempt is never read.
             return await Task.Run<int>(() =>
             {
                 int val = 0;
@@ -233,6 +241,7 @@ namespace ServiceTechnician
                 }
                 catch (Exception)
                 {
+                    dsUser = null;
                     val = 1;
                 }
                 return val;
@@ -240,8 +249,9 @@ namespace ServiceTechnician
         }
 
         /// <summary>
-        /// The return value is ComplaintCount, which is never assigned here and so stays 0, or 2 on
-        /// an exception. The CustID argument is not used.
+        /// The return value is 3 when the server reports another version, 2 on an exception, and
+        /// otherwise ComplaintCount, which is never assigned here and so stays 0. The CustID
+        /// argument is not used.
         /// </summary>
         async Task<int> LoadDatabase(string CustID)
         {
@@ -296,7 +306,8 @@ namespace ServiceTechnician
                         }
                         else
                         {
-                            // This runs on a pool thread inside Task.Run, not on the UI thread.
+                            // This runs on a pool thread inside Task.Run, so the dialog is made and
+                            // shown on the UI thread.
                             AlertDialog.Builder confirm = new AlertDialog.Builder(this);
                             confirm.SetTitle("Version Update");
                             confirm.SetMessage("Your application is not updated, Please update to latest version.");
@@ -313,7 +324,8 @@ namespace ServiceTechnician
                                 Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                             }
                             );
-                            confirm.Create().Show();
+                            RunOnUiThread(() => confirm.Create().Show());
+                            return 3;
                         }
 
                     }
@@ -361,8 +373,8 @@ namespace ServiceTechnician
 
                     progressDialog.Show();
 
-                    // The return value is discarded. If the service call failed, dsUser may be
-                    // null and the next line throws, which lands in the catch below and shows the
+                    // The return value is discarded. If the service call failed, dsUser is null
+                    // and the next line throws, which lands in the catch below and shows the
                     // server error toast.
                     await this.AuthenticateUser(txtUserName.Text, txtPassword.Text);
 
@@ -398,15 +410,23 @@ namespace ServiceTechnician
                         // This runs after the identity and clsCommon fields are set, because
                         // LoadDatabase rewrites the identity file from clsCommon when the server
                         // version matches.
-                        await this.LoadDatabase(txtUserName.Text);
+                        int loaded = await this.LoadDatabase(txtUserName.Text);
 
-                        progressDialog.Hide();
+                        progressDialog.Dismiss();
 
-                        val = 1;
+                        // A failed load is the server error; on 3 the update prompt is shown.
+                        if (loaded == 2)
+                        {
+                            Toast.MakeText(this, "Error occured while connecting to server, Please try after sometime!", ToastLength.Long).Show();
+                        }
+                        else if (loaded == 0)
+                        {
+                            val = 1;
+                        }
                     }
                     else
                     {
-                        progressDialog.Hide();
+                        progressDialog.Dismiss();
                         val = 2;
                     }
 
@@ -414,7 +434,7 @@ namespace ServiceTechnician
             }
             catch (Exception)
             {
-                progressDialog.Hide();
+                progressDialog.Dismiss();
                 Toast.MakeText(this, "Error occured while connecting to server, Please try after sometime!", ToastLength.Long).Show();
             }
             return val;

@@ -16,6 +16,7 @@ using System.Net.Sockets;
 using ServiceTechnician.PELROTRAServices;
 using ServiceTechnician.SMS;
 using System.Data;
+using System.Globalization;
 using Java.IO;
 using Android.Graphics;
 using ZXing;
@@ -156,7 +157,7 @@ namespace ServiceTechnician
 
             await getDetails();
 
-            progress.Hide();
+            progress.Dismiss();
 
             lstSpinnerComplaintType = new List<CItem>();
             lstSpinnerComplaintType.Add(new CItem { ID = "3", Values = "Demo" });
@@ -201,29 +202,44 @@ namespace ServiceTechnician
             if (Online == true)
             {
                 btnGenerateCode.Visibility = ViewStates.Visible;
-                btnGenerateCode.Click += async delegate
+                btnGenerateCode.Click += delegate
                 {
                     if (Online == true)
                     {
-                        ProgressDialog progressCode = new ProgressDialog(this);
-                        progressCode.Indeterminate = true;
-                        progressCode.SetProgressStyle(Android.App.ProgressDialogStyle.Spinner);
-                        progressCode.SetMessage("Generating Secret Code.. Please wait!");
-                        progressCode.SetCancelable(true);
-                        progressCode.Show();
-
-                        DataSet dsCloureID = PELROTRA.ReGenerateSecretCode(ComplaintID);
                         try
                         {
                             var builder = new Android.App.AlertDialog.Builder(this);
                             builder.SetMessage("Are you sure you want to generate new Secret Code for this call?");
-                            builder.SetNeutralButton("Generate", (call, args2) =>
+                            // Only a confirmed request regenerates the code: on the server, then here,
+                            // then for the customer. The service calls run off the UI thread.
+                            builder.SetNeutralButton("Generate", async (call, args2) =>
                             {
-                                if (dsCloureID.Tables.Count > 0 && dsCloureID.Tables[0].Rows.Count > 0)
+                                ProgressDialog progressCode = new ProgressDialog(this);
+                                progressCode.Indeterminate = true;
+                                progressCode.SetProgressStyle(Android.App.ProgressDialogStyle.Spinner);
+                                progressCode.SetMessage("Generating Secret Code.. Please wait!");
+                                progressCode.SetCancelable(true);
+                                progressCode.Show();
+
+                                try
                                 {
-                                    Toast.MakeText(this, "Secret Code generated successfully", ToastLength.Long).Show();
-                                    SMS.SendTextSMS("SMS_USER_PLACEHOLDER", "SMS_PASSWORD_PLACEHOLDER", CustContNo, "Dear Customer, Regenerated secret code for Call No " + ComplaintID + " is " + dsCloureID.Tables[0].Rows[0][0].ToString() + ".Please share Secret Code with engineer on call resolution. Obritia Customer Care.", "SVCTEC");
+                                    DataSet dsCloureID = await Task.Run(() => PELROTRA.ReGenerateSecretCode(ComplaintID));
+                                    if (dsCloureID.Tables.Count > 0 && dsCloureID.Tables[0].Rows.Count > 0)
+                                    {
+                                        ClosureID = dsCloureID.Tables[0].Rows[0][0].ToString();
+
+                                        await UpdateSecretCode(ComplaintID, dsCloureID.Tables[0].Rows[0][0].ToString());
+
+                                        Toast.MakeText(this, "Secret Code generated successfully", ToastLength.Long).Show();
+                                        await Task.Run(() => SMS.SendTextSMS("SMS_USER_PLACEHOLDER", "SMS_PASSWORD_PLACEHOLDER", CustContNo, "Dear Customer, Regenerated secret code for Call No " + ComplaintID + " is " + dsCloureID.Tables[0].Rows[0][0].ToString() + ".Please share Secret Code with engineer on call resolution. Obritia Customer Care.", "SVCTEC"));
+                                    }
                                 }
+                                catch (Exception Ex)
+                                {
+                                    Toast.MakeText(this, Ex.Message, ToastLength.Long).Show();
+                                }
+
+                                progressCode.Dismiss();
                             });
                             builder.SetNegativeButton("Cancel", (call, args2) =>
                             {
@@ -234,15 +250,6 @@ namespace ServiceTechnician
                         {
                             Toast.MakeText(this, Ex.Message, ToastLength.Long).Show();
                         }
-
-                        if (dsCloureID.Tables.Count > 0 && dsCloureID.Tables[0].Rows.Count > 0)
-                        {
-                            ClosureID = dsCloureID.Tables[0].Rows[0][0].ToString();
-
-                            await UpdateSecretCode(ComplaintID, dsCloureID.Tables[0].Rows[0][0].ToString());
-                        }
-
-                        progressCode.Hide();
                     }
                     else
                     {
@@ -405,7 +412,7 @@ namespace ServiceTechnician
                     StartActivity(typeof(clsPendingComplaintList));
                     Finish();
                 }
-                progressUpdate.Hide();
+                progressUpdate.Dismiss();
             };
 
             linearLayoutQRCode.Visibility = ViewStates.Gone;
@@ -580,8 +587,12 @@ namespace ServiceTechnician
             locationCriteria.Accuracy = Accuracy.Coarse;
             locationCriteria.PowerRequirement = Power.Medium;
 
+            // With every provider off there is no best provider, and no updates are asked for.
             string locationProvider = locMgr.GetBestProvider(locationCriteria, true);
-            locMgr.RequestLocationUpdates(locationProvider, 2000, 1, this);
+            if (locationProvider != null)
+            {
+                locMgr.RequestLocationUpdates(locationProvider, 2000, 1, this);
+            }
         }
 
         protected override void OnPause()
@@ -679,7 +690,10 @@ namespace ServiceTechnician
 
         private async Task getDetails()
         {
-            await Task.Run(() => loadData());
+            // loadData sets views, adapters and toasts, so it runs on the UI thread, after this
+            // message lets the progress dialog show.
+            await Task.Yield();
+            loadData();
         }
 
 
@@ -835,7 +849,7 @@ namespace ServiceTechnician
             int val;
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strInsertLocation = "UPDATE clsOfflineComplaintList Set CLOSUREID = ? WHERE COMPLAINTCODE = ?";
                 string[] insertLocation = { strSecretCode, strCompCode };
                 SQLite.SQLiteCommand insertLocationCommand = db.CreateCommand(strInsertLocation, insertLocation);
@@ -855,7 +869,7 @@ namespace ServiceTechnician
             List<OfflineComplaint> lstCourses = new List<OfflineComplaint>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetches = "SELECT * FROM OfflineComplaint";
 
                 var queryResults = db.Query<OfflineComplaint>(strFetches);
@@ -875,7 +889,7 @@ namespace ServiceTechnician
             List<SECONDARY_DEFECT_MASTER> lstCourses = new List<SECONDARY_DEFECT_MASTER>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetches = "select sec.* from secondary_defect_master sec, defect_newwrkng stage where STAGE.PRIMARY_DEFECT_ID = ? and STAGE.SECONDARY_DEFECT_ID = SEC.SECONDARY_DEFECT_ID and trim(stage.pg_cd) = ? " +
                                     "UNION " +
                                     "select sec.* from secondary_defect_master sec, defect_newwrkng stage where STAGE.PRIMARY_DEFECT_ID = ? and STAGE.SECONDARY_DEFECT_ID = SEC.SECONDARY_DEFECT_ID and trim(stage.pg_cd) = '9999'";
@@ -896,7 +910,7 @@ namespace ServiceTechnician
             List<PRIMARY_DEFECT_MASTER> lstCourses = new List<PRIMARY_DEFECT_MASTER>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetches = "SELECT * FROM PRIMARY_DEFECT_MASTER where PG_CD in (?) UNION " +
                     "SELECT * FROM PRIMARY_DEFECT_MASTER WHERE PG_CD = ('9999') AND STATUS = 'A'";
                 string[] strReturn = { strPG };
@@ -918,7 +932,7 @@ namespace ServiceTechnician
             List<clsOfflineComplaintList> lstCourses = new List<clsOfflineComplaintList>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetchesCom = "SELECT * FROM clsOfflineComplaintList where COMPLAINTCODE = ?";
                 string[] strReturn = { strComplaintNo };
 
@@ -938,7 +952,7 @@ namespace ServiceTechnician
             List<OfflineComplaint> lstCourses = new List<OfflineComplaint>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetchesCom = "SELECT * FROM OfflineComplaint where Firstname = ?";
                 string[] strReturn = { BUID };
 
@@ -959,7 +973,7 @@ namespace ServiceTechnician
             List<cdProdGroup> lstPGCourses = new List<cdProdGroup>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetches = "SELECT * FROM cdProdGroup where DVSN_CD=?";
                 string[] strReturn = { strBU };
 
@@ -981,7 +995,7 @@ namespace ServiceTechnician
             List<csPT_Model> lstPTCourses = new List<csPT_Model>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetchesNew;
                 if (type == "PT")
                 {
@@ -1012,7 +1026,7 @@ namespace ServiceTechnician
             List<csPT_Model> lstPTCourses = new List<csPT_Model>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetches = "SELECT * FROM csPT_Model where ITM_CD=?";
                 string[] strReturn = { itmcd };
 
@@ -1034,7 +1048,7 @@ namespace ServiceTechnician
             List<clsVendorNo> lstVendorCourses = new List<clsVendorNo>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetches = "SELECT VENDOR_SITE_CODE_ALT FROM clsVendorNo WHERE ITM_CD=?";
                 string[] strReturn = { strModel };
 
@@ -1056,7 +1070,7 @@ namespace ServiceTechnician
             List<TERTIARY_DEFECT_MASTER> lstCourses = new List<TERTIARY_DEFECT_MASTER>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetches = "SELECT MAST.* FROM TERTIARY_DEFECT_MASTER MAST, TERT_SEC_DEFECT_LINK DEFECT " +
                     " WHERE DEFECT.TERTIARY_DEFECT_ID = MAST.TERTIARY_DEFECT_ID AND TRIM(DEFECT.SECONDARY_DEFECT_ID) = ? AND TRIM(DEFECT.PG_CD) = ? " +
                     "UNION " +
@@ -1082,7 +1096,7 @@ namespace ServiceTechnician
             List<clsOfflineComplaintList> lstCourses = new List<clsOfflineComplaintList>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetchesCom = "SELECT * FROM clsOfflineComplaintList where FLAG = '1'";
                 string[] strReturn = { strComplaintNo };
 
@@ -1103,7 +1117,7 @@ namespace ServiceTechnician
             List<clsTechDetails> lstCourses = new List<clsTechDetails>();
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strFetchesCom = "SELECT * FROM clsTechDetails where COMPLAINTCODE = ?";
                 string[] strReturn = { strComplaintNo };
 
@@ -1123,7 +1137,7 @@ namespace ServiceTechnician
         {
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strProdFailureStatus = "SELECT issue_id FROM TERT_SEC_DEFECT_LINK where SECONDARY_DEFECT_ID = ? and TERTIARY_DEFECT_ID = ?";
                 string[] strReturn = { strSecDefect, strTertDefect };
 
@@ -1141,7 +1155,7 @@ namespace ServiceTechnician
         {
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strVendorNo = "select vendor_site_code_alt  from ap_supplier_sites_all where vendor_site_id = ?";
                 string[] strReturn = { strVendorSiteID };
 
@@ -1159,7 +1173,7 @@ namespace ServiceTechnician
         {
             try
             {
-                SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                 string strWarrantyMonth = "select WARRANTY from cspt_model where itm_cd = ?";
                 string[] strReturn = { strItmCode };
 
@@ -1221,7 +1235,7 @@ namespace ServiceTechnician
             PrimaryDefect = lstPrimarySpinnerDefect.ElementAt(e.Position).ID.ToString();
             try
             {
-                if (PrimaryDefect != "0" || PrimaryDefect != null)
+                if (PrimaryDefect != "0" && PrimaryDefect != null)
                 {
                     List<SECONDARY_DEFECT_MASTER> lst = new List<SECONDARY_DEFECT_MASTER>();
                     lst = fetchSecondaryDefect(PrimaryDefect, PGValue);
@@ -1343,7 +1357,7 @@ namespace ServiceTechnician
 
                 if (MnthID != "00" && YearID != "00")
                 {
-                    if (Convert.ToDateTime(MnthID + "-01-20" + YearID) > Convert.ToDateTime(clsCommon.currDate))
+                    if (Convert.ToDateTime(MnthID + "-01-20" + YearID, CultureInfo.InvariantCulture) > Convert.ToDateTime(clsCommon.currDate, CultureInfo.InvariantCulture))
                     {
                         Toast.MakeText(this, "Please select valid Sr. No", ToastLength.Long).Show();
                         spinner.SetSelection(0);
@@ -1382,7 +1396,7 @@ namespace ServiceTechnician
 
                 if (MnthID != "00" && YearID != "00")
                 {
-                    if (Convert.ToDateTime(MnthID + "-01-20" + YearID) > Convert.ToDateTime(clsCommon.currDate))
+                    if (Convert.ToDateTime(MnthID + "-01-20" + YearID, CultureInfo.InvariantCulture) > Convert.ToDateTime(clsCommon.currDate, CultureInfo.InvariantCulture))
                     {
                         Toast.MakeText(this, "Please select valid Sr. No", ToastLength.Long).Show();
                         spinner.SetSelection(0);
@@ -1453,7 +1467,7 @@ namespace ServiceTechnician
                     // Load the bitmap
                     clsCommon.bitmap = BitmapHelpers.LoadAndResizeBitmap(clsCommon._file.Path, width, height);
 
-                    SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                    using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
 
                     if (ImgID == "1")
                     {
@@ -1690,7 +1704,7 @@ namespace ServiceTechnician
                 }
                 if (ClsID == 0)
                 {
-                    SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
+                    using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                     DateTime date = DateTime.Now;
                     DateTime newTime = date.ToLocalTime();
                     if (DateTime.Now.IsDaylightSavingTime() == true)
@@ -1711,19 +1725,19 @@ namespace ServiceTechnician
                     SQLite.SQLiteCommand insertOfflineCodeCommand = db.CreateCommand(strSQLCode, insertCode);
                     insertOfflineCodeCommand.ExecuteNonQuery();
 
-                    if (IMEI == "")
+                    if (string.IsNullOrEmpty(IMEI))
                     {
                         IMEI = "NA";
                     }
-                    if (TechPhoneNo == "")
+                    if (string.IsNullOrEmpty(TechPhoneNo))
                     {
                         TechPhoneNo = "NA";
                     }
-                    if (LATITUTE == "")
+                    if (string.IsNullOrEmpty(LATITUTE))
                     {
                         LATITUTE = "NA";
                     }
-                    if (LONGITIUTE == "")
+                    if (string.IsNullOrEmpty(LONGITIUTE))
                     {
                         LONGITIUTE = "NA";
                     }
@@ -1867,7 +1881,8 @@ namespace ServiceTechnician
                         }
                         catch (Exception Ex)
                         {
-                            Toast.MakeText(this, Ex.Message, ToastLength.Long).Show();
+                            // This runs on a pool thread, so the toast is posted to the UI thread.
+                            RunOnUiThread(() => Toast.MakeText(this, Ex.Message, ToastLength.Long).Show());
                         }
                     }
 
@@ -1895,7 +1910,7 @@ namespace ServiceTechnician
                 if (MnthID != "00" && YearID != "00")
                 {
 
-                    dtPMDate = Convert.ToDateTime(MnthID + "-01-20" + YearID);
+                    dtPMDate = Convert.ToDateTime(MnthID + "-01-20" + YearID, CultureInfo.InvariantCulture);
                     intWarrantyFlag = 1;
                 }
 
@@ -1908,7 +1923,7 @@ namespace ServiceTechnician
                     strMonth = txtBillDate.Text.Substring(3, 2);
                     strYear = txtBillDate.Text.Substring(6, 4);
 
-                    dtBillDate = Convert.ToDateTime(strMonth + "-" + strDay + "-" + strYear);
+                    dtBillDate = Convert.ToDateTime(strMonth + "-" + strDay + "-" + strYear, CultureInfo.InvariantCulture);
 
                     intWarrantyFlag = 2;
                 }
@@ -1928,7 +1943,7 @@ namespace ServiceTechnician
                 {
                     dtBillDate = dtBillDate.AddMonths(Convert.ToInt16(WarrantyMonths));
 
-                    if (dtBillDate >= Convert.ToDateTime(clsCommon.currDate))
+                    if (dtBillDate >= Convert.ToDateTime(clsCommon.currDate, CultureInfo.InvariantCulture))
                     {
                         strWarrantyStatus = "YES";
                     }
@@ -1954,7 +1969,7 @@ namespace ServiceTechnician
                         dtPMDate = dtPMDate.AddMonths(9);
                     }
 
-                    if (dtPMDate >= Convert.ToDateTime(clsCommon.currDate))
+                    if (dtPMDate >= Convert.ToDateTime(clsCommon.currDate, CultureInfo.InvariantCulture))
                     {
                         strWarrantyStatus = "YES";
                     }
@@ -1967,7 +1982,7 @@ namespace ServiceTechnician
 
                 if (MnthID != "00" && YearID != "00")
                 {
-                    dtPMDate = Convert.ToDateTime(MnthID + "-01-20" + YearID);
+                    dtPMDate = Convert.ToDateTime(MnthID + "-01-20" + YearID, CultureInfo.InvariantCulture);
 
                     if (txtBillDate.Text != "")
                     {

@@ -3,6 +3,7 @@ using Android.App;
 using Android.OS;
 using Android.Widget;
 using System.Net;
+using System.Threading;
 using System.Threading.Tasks;
 using static Android.Print.PrintAttributes;
 
@@ -12,6 +13,7 @@ namespace ServiceTechnician
     public class clsDownloadMaster : Activity
     {
         WebClient webClient;
+        CancellationTokenSource cancelSource;
         Button btnDownload;
         TextView lblInfo;
         ProgressBar progressBar;
@@ -36,6 +38,7 @@ namespace ServiceTechnician
             int count = 0;
             // Intialize our WebClient
             webClient = new WebClient();
+            cancelSource = new CancellationTokenSource();
             var url = new Uri("http://photojournal.jpl.nasa.gov/jpeg/PIA15416.jpg");
             // If the download progress changes, it records the new progress amount.
             webClient.DownloadProgressChanged += HandleDownloadProgressChanged;
@@ -51,8 +54,8 @@ namespace ServiceTechnician
             try
             {
                 // LoadCount catches its own query errors and returns 0, so a failed query shows
-                // here as a count of zero, not as an exception.
-                count = await LoadCount(clsCommon.dbpath);
+                // here as a count of zero, not as an exception. A cancel ends it as cancelled.
+                count = await LoadCount(clsCommon.dbpath, cancelSource.Token);
             }
             catch (System.Threading.Tasks.TaskCanceledException)
             {
@@ -93,6 +96,7 @@ namespace ServiceTechnician
             Console.WriteLine("Cancel clicked!");
             if (webClient != null)
                 webClient.CancelAsync();
+            cancelSource.Cancel();
             webClient.DownloadProgressChanged -= HandleDownloadProgressChanged;
             btnDownload.Click -= cancelDownload;
             btnDownload.Click += downloadAsync;
@@ -101,7 +105,7 @@ namespace ServiceTechnician
             progressBar.Progress = 0;
             lblInfo.Text = "Click Dowload button to download the image";
         }
-        private async Task<int> LoadCount(string path)
+        private async Task<int> LoadCount(string path, CancellationToken token)
         {
             int val = 0;
 
@@ -110,7 +114,7 @@ namespace ServiceTechnician
             {
                 try
                 {
-                    var cn = new SQLite.SQLiteConnection(path);
+                    using var cn = new SQLite.SQLiteConnection(path);
                     // Only rows whose Flag is '0' are counted.
                     val = cn.ExecuteScalar<int>("SELECT Count(*) FROM clsOfflineComplaintList where Flag = '0'");
                 }
@@ -121,6 +125,9 @@ namespace ServiceTechnician
                 }
             });
 
+            // The query itself cannot be stopped, so a cancel tapped while it ran drops its count.
+            if (token.IsCancellationRequested)
+                throw new TaskCanceledException();
             return val;
         }
 

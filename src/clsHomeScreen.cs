@@ -55,7 +55,7 @@ namespace ServiceTechnician
                 {
                     Toast.MakeText(this, "Error occured while connecting to server, Please try after sometime!", ToastLength.Long).Show();
                 }
-                progress.Hide();
+                progress.Dismiss();
             }
         }
 

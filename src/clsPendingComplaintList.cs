@@ -23,6 +23,7 @@ namespace ServiceTechnician
 
         protected async override void OnCreate(Bundle savedInstanceState)
         {
+            ProgressDialog progress = null;
             try
             {
                 base.OnCreate(savedInstanceState);
@@ -30,16 +31,16 @@ namespace ServiceTechnician
 
                 // Create your application here
                 SetContentView(Resource.Layout.PendingComplaintList);
-                ProgressDialog progress = new ProgressDialog(this);
+                progress = new ProgressDialog(this);
                 progress.Indeterminate = true;
                 progress.SetProgressStyle(ProgressDialogStyle.Spinner);
                 progress.SetMessage("Loading.. Please wait!");
                 progress.SetCancelable(false);
                 progress.Show();
                 // FillList has no await inside, so this runs synchronously and the spinner may
-                // never be drawn before Hide is called.
+                // never be drawn before Dismiss is called.
                 await FillList();
-                progress.Hide();
+                progress.Dismiss();
                 var listView = FindViewById<ListView>(Resource.Id.listView1);
                 // Attached only after FillList succeeds. If loading throws, the list stays without
                 // a click handler and only the toast appears.
@@ -47,6 +48,7 @@ namespace ServiceTechnician
             }
             catch (Exception et)
             {
+                progress?.Dismiss();
                 Toast.MakeText(this, et.Message, ToastLength.Long).Show();
             }
         }

@@ -57,6 +57,7 @@ namespace Android.App
     {
         public void Show() { lock (Device.Dialogs) Device.Dialogs.Add(this); }
         public void Hide() { lock (Device.Dialogs) Device.Dialogs.Remove(this); }
+        public void Dismiss() => Hide();
     }
 
     public class ProgressDialog : AlertDialog

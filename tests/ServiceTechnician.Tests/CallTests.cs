@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Android;
 using Android.Graphics;
@@ -81,6 +82,11 @@ namespace ServiceTechnician.Tests
             BillDate(new DateTime(2015, 1, 10));
             Expect("NA", Color.Black);
             Assert.Equal("Bill date should be greater than product sr. no date", Toast);
+            // A phone set to day-month dates reads them the same.
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-GB");
+            var past = DateTime.Today.AddMonths(-3);
+            BillDate(new DateTime(past.Year, past.Month, 25));
+            Expect("YES", Color.ForestGreen);
         }
 
         [Fact]

@@ -39,10 +39,17 @@ namespace ServiceTechnician.Tests
             SignIn();
             OpenCall("C1001");
             Device.Tap("btnGenerateCode");
+            Device.Press("Cancel");
+            Assert.Equal(("4321", "4321"), (Server("SELECT CLOSUREID FROM pelrotra_complaints WHERE COMPLAINTCODE = 'C1001'"), Local("C1001").CLOSUREID));
+            Device.Tap("btnGenerateCode");
             Device.Press("Generate");
             Assert.Equal("Secret Code generated successfully", Toast);
             var code = Server("SELECT CLOSUREID FROM pelrotra_complaints WHERE COMPLAINTCODE = 'C1001'");
             Assert.Contains("to 9800000001 from SVCTEC: Dear Customer, Regenerated secret code for Call No C1001 is " + code + ".", File.ReadAllText(Path.Combine(Data, "outbox.txt")));
+            Assert.Equal(code, Local("C1001").CLOSUREID);
+            StopServer();
+            Device.Tap("btnGenerateCode");
+            Device.Press("Generate");
             Assert.Equal(code, Local("C1001").CLOSUREID);
             Device.Back();
             Device.Online = false;

@@ -66,6 +66,10 @@ namespace ServiceTechnician.Tests
             Device.Tap("btnDownload");
             Assert.Equal("Download Complete, Records found : 3", Text("lblInfo"));
             Assert.Equal("Download", Text("btnDownload"));
+            // Download, then Cancel before the count comes back.
+            var button = Device.View<Android.Widget.Button>("btnDownload");
+            Device.Run(() => { button.PerformClick(); button.PerformClick(); });
+            Assert.Equal(("Click Dowload button to download the image", "Download"), (Text("lblInfo"), Text("btnDownload")));
         }
     }
 }

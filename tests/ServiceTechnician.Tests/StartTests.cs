@@ -77,6 +77,11 @@ namespace ServiceTechnician.Tests
         [Fact]
         public void Stored_identity_of_another_version_asks_for_the_update()
         {
+            SignIn();
+            Server("UPDATE pelrotra_version SET VERSION = 'V 1.9'");
+            Start();
+            Assert.IsType<MainActivity>(Device.Top);
+            Assert.Equal("Version Update", ((AlertDialog)Device.Dialog).Title);
             File.WriteAllText(Path.Combine(Home, "Identity.txt"), JsonConvert.SerializeObject(new clsUserDetails { strTechID = "T100", strFuture1 = "V 1.7" }));
             Start();
             Assert.Equal("Version Update", ((AlertDialog)Device.Dialog).Title);
