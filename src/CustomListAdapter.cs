@@ -81,7 +81,6 @@ namespace ServiceTechnician
             {
 
                 using SQLiteConnection db = new SQLiteConnection(clsCommon.dbpath, false);
-                using SQLiteConnection clDb = new SQLiteConnection(clsCommon.dbpath, false);
                 // Only rows with Flag '0' count as pending. On a SQLiteException the method
                 // returns an empty list instead of throwing.
                 OfflineComplaint = db.Query<clsOfflineComplaintList>("SELECT * FROM clsOfflineComplaintList where Flag = '0'").ToList();

@@ -27,7 +27,6 @@ namespace ServiceTechnician
         int ComplaintCount;
         DataSet dsUser;
 
-        byte[] dummyByte = new byte[0];
         ServiceTechnician.PELROTRAServices.PELROTRAService PELROTRA = new ServiceTechnician.PELROTRAServices.PELROTRAService();
 
         protected async override void OnCreate(Bundle bundle)

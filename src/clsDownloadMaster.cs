@@ -5,7 +5,6 @@ using Android.Widget;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using static Android.Print.PrintAttributes;
 
 namespace ServiceTechnician
 {
@@ -39,7 +38,6 @@ namespace ServiceTechnician
             // Intialize our WebClient
             webClient = new WebClient();
             cancelSource = new CancellationTokenSource();
-            var url = new Uri("http://photojournal.jpl.nasa.gov/jpeg/PIA15416.jpg");
             // If the download progress changes, it records the new progress amount.
             webClient.DownloadProgressChanged += HandleDownloadProgressChanged;
 

@@ -54,11 +54,6 @@ namespace Android.Runtime
     public class GeneratedEnumAttribute : Attribute { }
 }
 
-namespace Android.Print
-{
-    public class PrintAttributes : Java.Lang.Object { }
-}
-
 namespace Android.Text
 {
     public class TextChangedEventArgs : EventArgs { }
