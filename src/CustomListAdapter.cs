@@ -59,7 +59,7 @@ namespace ServiceTechnician
                     // OnCreate. The mobile number is prefixed with "+91".
                     items.Add(new clsList()
                     {
-                        CustomerName = (complist.CUSTOMERNAME).ToUpper(),
+                        CustomerName = complist.CUSTOMERNAME.ToUpper(),
                         Area = complist.AREA,
                         MobileNo = "+91" + complist.MOBILENUMBER,
                         Counter = QueueIndex + "/" + OfflineComplaint.Count.ToString(),
@@ -129,15 +129,15 @@ namespace ServiceTechnician
             LinearLayout view = (convertView ??
                 context.LayoutInflater.Inflate(Resource.Layout.listitem_row, parent, false))
                 as LinearLayout;
-            TextView textName = view.FindViewById(Resource.Id.textName) as TextView;
-            TextView textPhoneNo = view.FindViewById(Resource.Id.textmobno) as TextView;
-            ImageView phone = view.FindViewById(Resource.Id.phone) as ImageView;
-            TextView countView = view.FindViewById(Resource.Id.serial) as TextView;
-            TextView txtcount = view.FindViewById(Resource.Id.textComp) as TextView;
-            TextView prdname = view.FindViewById(Resource.Id.textprdname) as TextView;
-            LinearLayout custwithmob = view.FindViewById(Resource.Id.linearLayout1) as LinearLayout;
-            LinearLayout Backcolor = view.FindViewById(Resource.Id.nameLayout) as LinearLayout;
-            TextView txtcustadd = view.FindViewById(Resource.Id.textadd) as TextView;
+            TextView textName = view.FindViewById<TextView>(Resource.Id.textName);
+            TextView textPhoneNo = view.FindViewById<TextView>(Resource.Id.textmobno);
+            ImageView phone = view.FindViewById<ImageView>(Resource.Id.phone);
+            TextView countView = view.FindViewById<TextView>(Resource.Id.serial);
+            TextView txtcount = view.FindViewById<TextView>(Resource.Id.textComp);
+            TextView prdname = view.FindViewById<TextView>(Resource.Id.textprdname);
+            LinearLayout custwithmob = view.FindViewById<LinearLayout>(Resource.Id.linearLayout1);
+            LinearLayout Backcolor = view.FindViewById<LinearLayout>(Resource.Id.nameLayout);
+            TextView txtcustadd = view.FindViewById<TextView>(Resource.Id.textadd);
             textName.SetText(item.CustomerName, TextView.BufferType.Normal);
             textPhoneNo.SetText(item.MobileNo, TextView.BufferType.Normal);
             countView.SetText(item.Counter, TextView.BufferType.Normal);

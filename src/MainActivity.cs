@@ -11,6 +11,7 @@ using Android.Widget;
 using Android.Graphics;
 using System.Threading.Tasks;
 using System.IO;
+using ServiceTechnician.PELROTRAServices;
 
 namespace ServiceTechnician
 {
@@ -27,7 +28,7 @@ namespace ServiceTechnician
         int ComplaintCount;
         DataSet dsUser;
 
-        ServiceTechnician.PELROTRAServices.PELROTRAService PELROTRA = new ServiceTechnician.PELROTRAServices.PELROTRAService();
+        PELROTRAService PELROTRA = new PELROTRAService();
 
         protected async override void OnCreate(Bundle bundle)
         {
@@ -280,7 +281,7 @@ namespace ServiceTechnician
                             // match "V 1.8" exactly, spaces included.
                             Value = ds.Tables[0].Rows[0][1].ToString();
                         }
-                        if (Convert.ToString(Value) == "V 1.8")
+                        if (Value == "V 1.8")
                         {
 
                             var json = new clsUserDetails
@@ -288,7 +289,7 @@ namespace ServiceTechnician
                                 strTechID = clsCommon.TechID,
                                 strTechName = clsCommon.TechName,
                                 strPELROTRAName = clsCommon.PELROTRAName,
-                                strFuture1 = Convert.ToString(Value),
+                                strFuture1 = Value,
                                 strFuture2 = "",
                                 strFuture3 = "",
                                 strFuture4 = "",

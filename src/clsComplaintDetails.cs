@@ -199,12 +199,12 @@ namespace ServiceTechnician
             IMEI = telephonyManager.DeviceId;
             TechPhoneNo = telephonyManager.Line1Number;
 
-            if (Online == true)
+            if (Online)
             {
                 btnGenerateCode.Visibility = ViewStates.Visible;
                 btnGenerateCode.Click += delegate
                 {
-                    if (Online == true)
+                    if (Online)
                     {
                         try
                         {
@@ -420,7 +420,7 @@ namespace ServiceTechnician
 
             togglebtnQRCode.Click += (o, e) =>
             {
-                if (togglebtnQRCode.Checked == true)
+                if (togglebtnQRCode.Checked)
                 {
                     linearLayoutQRCode.Visibility = ViewStates.Visible;
                     lnrLayoutOne.Visibility = ViewStates.Gone;
@@ -458,15 +458,15 @@ namespace ServiceTechnician
                 {
                     try
                     {
-                        string itmcd = result.Text.Split(new[] { '/', '/' })[1];
+                        string itmcd = result.Text.Split('/')[1];
 
                         List<csPT_Model> lstDetails = new List<csPT_Model>();
                         lstDetails = fetchDetailsOnModelNo(itmcd);
 
-                        string vendorcdalt = result.Text.Split(new[] { '/', '/' })[2];
+                        string vendorcdalt = result.Text.Split('/')[2];
                         string VendorNo = GetVendorDetails(vendorcdalt);
 
-                        string SrNoQR = result.Text.Split(new[] { '/', '/' })[3];
+                        string SrNoQR = result.Text.Split('/')[3];
                         string YearQR = SrNoQR.Substring(2, 2);
                         string MonthQR = SrNoQR.Substring(4, 2);
 
@@ -479,7 +479,7 @@ namespace ServiceTechnician
                         {
                             string[] strsplitValue = strCodebar.Split(' ');
                             strSecondSrNo = strsplitValue[0].Replace("SN", "");
-                            if (strSecondSrNo == strsplitValue[2].ToString())
+                            if (strSecondSrNo == strsplitValue[2])
                             {
                                 iCNTSPECIAL = 0;
                             }
@@ -1188,25 +1188,25 @@ namespace ServiceTechnician
         }
         private void spinnerBU_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            BU = lstBU.ElementAt(e.Position).ID.ToString();
+            BU = lstBU.ElementAt(e.Position).ID;
             PopulateProdGroup();
         }
 
         private void spinnerProdGroup_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            PGValue = lstSpinnerProdGroup.ElementAt(e.Position).ID.ToString();
+            PGValue = lstSpinnerProdGroup.ElementAt(e.Position).ID;
             PopulateProdType();
         }
 
         private void spinnerProdType_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            PTValue = lstSpinnerProdType.ElementAt(e.Position).ID.ToString();
+            PTValue = lstSpinnerProdType.ElementAt(e.Position).ID;
             PopulateModel();
         }
 
         private void spinnerModel_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            ModelID = lstSpinnerModel.ElementAt(e.Position).ID.ToString();
+            ModelID = lstSpinnerModel.ElementAt(e.Position).ID;
 
             if (ModelID != "0")
             {
@@ -1232,7 +1232,7 @@ namespace ServiceTechnician
 
         private void spinnerPrimaryDefect_Itemselected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            PrimaryDefect = lstPrimarySpinnerDefect.ElementAt(e.Position).ID.ToString();
+            PrimaryDefect = lstPrimarySpinnerDefect.ElementAt(e.Position).ID;
             try
             {
                 if (PrimaryDefect != "0" && PrimaryDefect != null)
@@ -1275,7 +1275,7 @@ namespace ServiceTechnician
 
         private void spinnerSecondaryDefect_Itemselected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            SecondaryDefect = lstSecSpinnerDefect.ElementAt(e.Position).ID.ToString();
+            SecondaryDefect = lstSecSpinnerDefect.ElementAt(e.Position).ID;
 
             try
             {
@@ -1318,7 +1318,7 @@ namespace ServiceTechnician
 
         private void spinnerTertiaryDefect_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            TertiaryDefect = lstTertiarySpinnerDefect.ElementAt(e.Position).ID.ToString();
+            TertiaryDefect = lstTertiarySpinnerDefect.ElementAt(e.Position).ID;
             try
             {
                 if (SecondaryDefect != "0" && TertiaryDefect != "0")
@@ -1345,7 +1345,7 @@ namespace ServiceTechnician
 
         private void spinnerVendor_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            VendorNumber = lstVendorNo.ElementAt(e.Position).ID.ToString();
+            VendorNumber = lstVendorNo.ElementAt(e.Position).ID;
         }
         private void spinnerMonth_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
@@ -1428,11 +1428,11 @@ namespace ServiceTechnician
         }
         private void SpinnerFailureReason_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            FailureReasonID = lstFailureReason.ElementAt(e.Position).ID.ToString();
+            FailureReasonID = lstFailureReason.ElementAt(e.Position).ID;
         }
         private void spinnerImgUpload_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            ImgID = lstUploadImg.ElementAt(e.Position).ID.ToString();
+            ImgID = lstUploadImg.ElementAt(e.Position).ID;
 
             if (ImgID == "0")
             {
@@ -1707,7 +1707,7 @@ namespace ServiceTechnician
                     using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                     DateTime date = DateTime.Now;
                     DateTime newTime = date.ToLocalTime();
-                    if (DateTime.Now.IsDaylightSavingTime() == true)
+                    if (DateTime.Now.IsDaylightSavingTime())
                     {
                         newTime = newTime.AddHours(1);
                     }
@@ -1749,7 +1749,7 @@ namespace ServiceTechnician
                     ClsID = 1;
 
                     //////////////////// Update complaints to Server if Online //////////////////////
-                    if (Online == true)
+                    if (Online)
                     {
 
                         try

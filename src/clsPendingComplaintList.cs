@@ -44,7 +44,7 @@ namespace ServiceTechnician
                 var listView = FindViewById<ListView>(Resource.Id.listView1);
                 // Attached only after FillList succeeds. If loading throws, the list stays without
                 // a click handler and only the toast appears.
-                listView.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(listView_ItemClick);
+                listView.ItemClick += listView_ItemClick;
             }
             catch (Exception et)
             {
@@ -61,8 +61,8 @@ namespace ServiceTechnician
             View parentView;
             // Inflates a fresh row rather than reusing the visible one, just to read the complaint
             // code bound at this position.
-            parentView = (View)listAdapter.GetView(e.Position, null, null);
-            TextView textComp = parentView.FindViewById<TextView>(Resource.Id.textComp) as TextView;
+            parentView = listAdapter.GetView(e.Position, null, null);
+            TextView textComp = parentView.FindViewById<TextView>(Resource.Id.textComp);
             Intent activity2 = new Intent(this, typeof(clsComplaintDetails));
             // The details screen receives the complaint code under the key "CallID".
             activity2.PutExtra("CallID", textComp.Text);
