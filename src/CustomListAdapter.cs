@@ -27,8 +27,7 @@ namespace ServiceTechnician
         {
             this.context = context;
             items = new List<clsList>();
-            List<clsOfflineComplaintList> OfflineComplaint = new List<clsOfflineComplaintList>();
-            OfflineComplaint = fetchComplaintList();
+            List<clsOfflineComplaintList> OfflineComplaint = fetchComplaintList();
 
             // Grouping depends on query order. Only consecutive rows with the same customer name
             // share one header, so the same customer can appear under several headers.

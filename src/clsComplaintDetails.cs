@@ -460,8 +460,7 @@ namespace ServiceTechnician
                     {
                         string itmcd = result.Text.Split('/')[1];
 
-                        List<csPT_Model> lstDetails = new List<csPT_Model>();
-                        lstDetails = fetchDetailsOnModelNo(itmcd);
+                        List<csPT_Model> lstDetails = fetchDetailsOnModelNo(itmcd);
 
                         string vendorcdalt = result.Text.Split('/')[2];
                         string VendorNo = GetVendorDetails(vendorcdalt);
@@ -544,8 +543,7 @@ namespace ServiceTechnician
                                 txtPT.Text = val.TYPE;
                                 txtModel.Text = val.ITM_NM;
 
-                                List<OfflineComplaint> lstDetailsCurrLoc = new List<OfflineComplaint>();
-                                lstDetailsCurrLoc = fetchBUName(val.DVSN_CD);
+                                List<OfflineComplaint> lstDetailsCurrLoc = fetchBUName(val.DVSN_CD);
 
                                 foreach (OfflineComplaint valCurr in lstDetailsCurrLoc)
                                 {
@@ -646,8 +644,7 @@ namespace ServiceTechnician
                 return;
             }
 
-            List<csPT_Model> lstDetails = new List<csPT_Model>();
-            lstDetails = fetchDetailsOnModelNo(txtItemCode.Text);
+            List<csPT_Model> lstDetails = fetchDetailsOnModelNo(txtItemCode.Text);
 
             if (lstDetails.Count == 0)
             {
@@ -663,8 +660,7 @@ namespace ServiceTechnician
                 ModelID = val.ITM_CD;
             }
 
-            List<OfflineComplaint> lstBUDetails = new List<OfflineComplaint>();
-            lstBUDetails = fetchBU();
+            List<OfflineComplaint> lstBUDetails = fetchBU();
             lstBU.Clear();
             lstBU.Add(new CItem { ID = "0", Values = "Select BU" });
 
@@ -709,8 +705,7 @@ namespace ServiceTechnician
 
             try
             {
-                List<clsOfflineComplaintList> lstOfflineComp = new List<clsOfflineComplaintList>();
-                lstOfflineComp = fetchComplaintDetails(ComplaintID);
+                List<clsOfflineComplaintList> lstOfflineComp = fetchComplaintDetails(ComplaintID);
 
                 if (lstOfflineComp.Count > 0)
                 {
@@ -752,8 +747,7 @@ namespace ServiceTechnician
 
             try
             {
-                List<OfflineComplaint> lstBU = new List<OfflineComplaint>();
-                lstBU = fetchBU();
+                List<OfflineComplaint> lstBU = fetchBU();
                 this.lstBU.Add(new CItem { ID = "0", Values = "Select BU" });
 
                 foreach (OfflineComplaint val in lstBU)
@@ -1141,9 +1135,7 @@ namespace ServiceTechnician
                 string strProdFailureStatus = "SELECT issue_id FROM TERT_SEC_DEFECT_LINK where SECONDARY_DEFECT_ID = ? and TERTIARY_DEFECT_ID = ?";
                 string[] strReturn = { strSecDefect, strTertDefect };
 
-                int returVal = db.ExecuteScalar<int>(strProdFailureStatus, strReturn);
-
-                return returVal;
+                return db.ExecuteScalar<int>(strProdFailureStatus, strReturn);
             }
             catch (Exception)
             {
@@ -1159,9 +1151,7 @@ namespace ServiceTechnician
                 string strVendorNo = "select vendor_site_code_alt  from ap_supplier_sites_all where vendor_site_id = ?";
                 string[] strReturn = { strVendorSiteID };
 
-                string returVal = db.ExecuteScalar<string>(strVendorNo, strReturn);
-
-                return returVal;
+                return db.ExecuteScalar<string>(strVendorNo, strReturn);
             }
             catch (Exception)
             {
@@ -1177,9 +1167,7 @@ namespace ServiceTechnician
                 string strWarrantyMonth = "select WARRANTY from cspt_model where itm_cd = ?";
                 string[] strReturn = { strItmCode };
 
-                string returVal = db.ExecuteScalar<string>(strWarrantyMonth, strReturn);
-
-                return returVal;
+                return db.ExecuteScalar<string>(strWarrantyMonth, strReturn);
             }
             catch (Exception)
             {
@@ -1210,8 +1198,7 @@ namespace ServiceTechnician
 
             if (ModelID != "0")
             {
-                List<clsVendorNo> lstVNo = new List<clsVendorNo>();
-                lstVNo = fetchVendorNo(ModelID);
+                List<clsVendorNo> lstVNo = fetchVendorNo(ModelID);
 
                 lstVendorNo.Clear();
                 lstVendorNo.Add(new CItem { ID = "X999", Values = "X999" });
@@ -1237,8 +1224,7 @@ namespace ServiceTechnician
             {
                 if (PrimaryDefect != "0" && PrimaryDefect != null)
                 {
-                    List<SECONDARY_DEFECT_MASTER> lst = new List<SECONDARY_DEFECT_MASTER>();
-                    lst = fetchSecondaryDefect(PrimaryDefect, PGValue);
+                    List<SECONDARY_DEFECT_MASTER> lst = fetchSecondaryDefect(PrimaryDefect, PGValue);
 
                     lstSecSpinnerDefect.Clear();
                     lstSecSpinnerDefect.Add(new CItem { ID = "0", Values = "Select Secondary Defect" });
@@ -1281,8 +1267,7 @@ namespace ServiceTechnician
             {
                 if (SecondaryDefect != "0")
                 {
-                    List<TERTIARY_DEFECT_MASTER> lstTD = new List<TERTIARY_DEFECT_MASTER>();
-                    lstTD = fetchTertiaryDefect(SecondaryDefect, PGValue);
+                    List<TERTIARY_DEFECT_MASTER> lstTD = fetchTertiaryDefect(SecondaryDefect, PGValue);
 
                     lstTertiarySpinnerDefect.Clear();
                     lstTertiarySpinnerDefect.Add(new CItem { ID = "0", Values = "Select Tertiary Defect" });
@@ -1638,8 +1623,7 @@ namespace ServiceTechnician
             {
                 Intent intent = new Intent(MediaStore.ActionImageCapture);
 
-                string FileNo = "0";
-                FileNo = ImgID + "_" + ComplaintID;
+                string FileNo = ImgID + "_" + ComplaintID;
 
                 LinearLayout linearLayoutPictureFirstRow = FindViewById<LinearLayout>(Resource.Id.linearLayoutPictureFirstRow);
                 LinearLayout linearLayoutPictureSecondRow = FindViewById<LinearLayout>(Resource.Id.linearLayoutPictureSecondRow);
@@ -1669,9 +1653,7 @@ namespace ServiceTechnician
 
         private async Task<int> UpdateComplaintDetails()
         {
-            int ClsID = await Task.Run(() => LoadSaveComplaintDetails());
-
-            return ClsID;
+            return await Task.Run(() => LoadSaveComplaintDetails());
         }
 
         private static string SqlEscape(string value)
@@ -1754,8 +1736,7 @@ namespace ServiceTechnician
 
                         try
                         {
-                            List<clsOfflineComplaintList> lstResolvedComp = new List<clsOfflineComplaintList>();
-                            lstResolvedComp = fetchResolvedComplaint("");
+                            List<clsOfflineComplaintList> lstResolvedComp = fetchResolvedComplaint("");
 
                             if (lstResolvedComp.Count > 0)
                             {
@@ -1770,8 +1751,7 @@ namespace ServiceTechnician
                                     if (dsCompTechDetails.Tables.Count > 0 && dsCompTechDetails.Tables[0].Rows.Count <= 0)
                                     {
                                         // Insert Technician IMEI Nos , Phone , latitude & longitude    
-                                        List<clsTechDetails> lstConfimCompDetails = new List<clsTechDetails>();
-                                        lstConfimCompDetails = fetchTechCompDetails(val.COMPLAINTCODE);
+                                        List<clsTechDetails> lstConfimCompDetails = fetchTechCompDetails(val.COMPLAINTCODE);
                                         if (lstConfimCompDetails.Count > 0)
                                         {
                                             foreach (clsTechDetails valConfirm in lstConfimCompDetails)
@@ -2124,8 +2104,7 @@ namespace ServiceTechnician
 
                 if (PGValue != "0" || PGValue != null)
                 {
-                    List<PRIMARY_DEFECT_MASTER> lstPrimary = new List<PRIMARY_DEFECT_MASTER>();
-                    lstPrimary = fetchPrimaryDefect(PGValue);
+                    List<PRIMARY_DEFECT_MASTER> lstPrimary = fetchPrimaryDefect(PGValue);
 
                     lstPrimarySpinnerDefect.Clear();
                     lstPrimarySpinnerDefect.Add(new CItem { ID = "0", Values = "Select Primary Defect" });

@@ -58,10 +58,9 @@ namespace ServiceTechnician
 
         void listView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            View parentView;
             // Inflates a fresh row rather than reusing the visible one, just to read the complaint
             // code bound at this position.
-            parentView = listAdapter.GetView(e.Position, null, null);
+            View parentView = listAdapter.GetView(e.Position, null, null);
             TextView textComp = parentView.FindViewById<TextView>(Resource.Id.textComp);
             Intent activity2 = new Intent(this, typeof(clsComplaintDetails));
             // The details screen receives the complaint code under the key "CallID".
