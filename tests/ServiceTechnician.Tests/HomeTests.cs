@@ -66,9 +66,13 @@ namespace ServiceTechnician.Tests
             Device.Tap("btnDownload");
             Assert.Equal("Download Complete, Records found : 3", Text("lblInfo"));
             Assert.Equal("Download", Text("btnDownload"));
-            // Download, then Cancel before the count comes back.
+            // Download, then Cancel before the count comes back: the database is held, so the count waits.
             var button = Device.View<Android.Widget.Button>("btnDownload");
-            Device.Run(() => { button.PerformClick(); button.PerformClick(); });
+            using (var hold = new SQLiteConnection(System.IO.Path.Combine(Home, "db_adonet.db")))
+            {
+                hold.Execute("BEGIN EXCLUSIVE");
+                Device.Run(() => { button.PerformClick(); button.PerformClick(); });
+            }
             Assert.Equal(("Click Dowload button to download the image", "Download"), (Text("lblInfo"), Text("btnDownload")));
         }
     }
