@@ -18,7 +18,7 @@ namespace ServiceTechnician
     {
         Activity context;
         public List<clsList> items;
-        string testName = "";
+        string lastCustomerName = "";
         PELROTRAService PELROTRA = new PELROTRAService();
 
 
@@ -27,26 +27,26 @@ namespace ServiceTechnician
         {
             this.context = context;
             items = new List<clsList>();
-            List<clsOfflineComplaintList> OfflineComplaint = fetchComplaintList();
+            List<clsOfflineComplaintList> lstOfflineComp = fetchComplaintList();
 
             // Grouping depends on query order. Only consecutive rows with the same customer name
             // share one header, so the same customer can appear under several headers.
-            foreach (clsOfflineComplaintList complist in OfflineComplaint)
+            foreach (clsOfflineComplaintList complist in lstOfflineComp)
             {
                 // IndexOf finds the first equal element. With reference equality on distinct rows
                 // this equals the loop position: the third of 7 rows gets Counter "3/7".
-                var index = OfflineComplaint.IndexOf(complist);
+                var index = lstOfflineComp.IndexOf(complist);
                 var QueueIndex = index + 1;
                 // A repeat customer gets empty name, area and mobile. GetView hides the header
                 // block when the name is empty, so the row nests under the previous one.
-                if (complist.CUSTOMERNAME == testName)
+                if (complist.CUSTOMERNAME == lastCustomerName)
                 {
                     items.Add(new clsList()
                     {
                         CustomerName = "",
                         Area = "",
                         MobileNo = "",
-                        Counter = QueueIndex + "/" + OfflineComplaint.Count.ToString(),
+                        Counter = QueueIndex + "/" + lstOfflineComp.Count.ToString(),
                         ComplaintCode = complist.COMPLAINTCODE,
                         ProductDetails = complist.DIQ_PG_DESC + " - " + complist.PRODUCTTYPENAME,
                         Address = complist.ADDRESS
@@ -61,7 +61,7 @@ namespace ServiceTechnician
                         CustomerName = complist.CUSTOMERNAME.ToUpper(),
                         Area = complist.AREA,
                         MobileNo = "+91" + complist.MOBILENUMBER,
-                        Counter = QueueIndex + "/" + OfflineComplaint.Count.ToString(),
+                        Counter = QueueIndex + "/" + lstOfflineComp.Count.ToString(),
                         ComplaintCode = complist.COMPLAINTCODE,
                         ProductDetails = complist.DIQ_PG_DESC + " - " + complist.PRODUCTTYPENAME,
                         Address = complist.ADDRESS
@@ -69,27 +69,27 @@ namespace ServiceTechnician
                 }
                 // Stored without upper-casing, so the comparison above is case-sensitive against
                 // the raw name.
-                testName = complist.CUSTOMERNAME;
+                lastCustomerName = complist.CUSTOMERNAME;
             }
         }
 
         private List<clsOfflineComplaintList> fetchComplaintList()
         {
-            List<clsOfflineComplaintList> OfflineComplaint = new List<clsOfflineComplaintList>();
+            List<clsOfflineComplaintList> lstOfflineComp = new List<clsOfflineComplaintList>();
             try
             {
 
                 using SQLiteConnection db = new SQLiteConnection(clsCommon.dbpath, false);
                 // Only rows with Flag '0' count as pending. On a SQLiteException the method
                 // returns an empty list instead of throwing.
-                OfflineComplaint = db.Query<clsOfflineComplaintList>("SELECT * FROM clsOfflineComplaintList where Flag = '0'").ToList();
-                return OfflineComplaint;
+                lstOfflineComp = db.Query<clsOfflineComplaintList>("SELECT * FROM clsOfflineComplaintList where Flag = '0'").ToList();
+                return lstOfflineComp;
 
 
             }
             catch (SQLiteException ex)
             {
-                return OfflineComplaint;
+                return lstOfflineComp;
             }
         }
 
@@ -132,7 +132,7 @@ namespace ServiceTechnician
             TextView textPhoneNo = view.FindViewById<TextView>(Resource.Id.textmobno);
             ImageView phone = view.FindViewById<ImageView>(Resource.Id.phone);
             TextView countView = view.FindViewById<TextView>(Resource.Id.serial);
-            TextView txtcount = view.FindViewById<TextView>(Resource.Id.textComp);
+            TextView txtCompCode = view.FindViewById<TextView>(Resource.Id.textComp);
             TextView prdname = view.FindViewById<TextView>(Resource.Id.textprdname);
             LinearLayout custwithmob = view.FindViewById<LinearLayout>(Resource.Id.linearLayout1);
             LinearLayout Backcolor = view.FindViewById<LinearLayout>(Resource.Id.nameLayout);
@@ -140,7 +140,7 @@ namespace ServiceTechnician
             textName.SetText(item.CustomerName, TextView.BufferType.Normal);
             textPhoneNo.SetText(item.MobileNo, TextView.BufferType.Normal);
             countView.SetText(item.Counter, TextView.BufferType.Normal);
-            txtcount.SetText(item.ComplaintCode, TextView.BufferType.Normal);
+            txtCompCode.SetText(item.ComplaintCode, TextView.BufferType.Normal);
             prdname.SetText(item.ProductDetails, TextView.BufferType.Normal);
             txtcustadd.SetText(item.Address, TextView.BufferType.Normal);
 
@@ -184,11 +184,11 @@ namespace ServiceTechnician
                             // ActionCall dials without a confirmation screen and needs the
                             // CALL_PHONE permission. Without it, StartActivity throws outside the
                             // surrounding try.
-                            Intent phone1 = new Intent(Android.Content.Intent.ActionCall);
-                            phone1.SetData(Android.Net.Uri.Parse("tel:" + textPhoneNo.Text));
-                            context.StartActivity(phone1);
+                            Intent callIntent = new Intent(Android.Content.Intent.ActionCall);
+                            callIntent.SetData(Android.Net.Uri.Parse("tel:" + textPhoneNo.Text));
+                            context.StartActivity(callIntent);
                         });
-                        ab.SetNegativeButton("Cancel", (object db, DialogClickEventArgs dn) => { ((Dialog)db).Dismiss(); });
+                        ab.SetNegativeButton("Cancel", (object dialog, DialogClickEventArgs dn) => { ((Dialog)dialog).Dismiss(); });
                         ab.Show();
                     }
                     catch (Exception et)

@@ -250,10 +250,10 @@ namespace ServiceTechnician
 
         /// <summary>
         /// The return value is 3 when the server reports another version, 2 on an exception, and
-        /// otherwise ComplaintCount, which is never assigned here and so stays 0. The CustID
+        /// otherwise ComplaintCount, which is never assigned here and so stays 0. The TechID
         /// argument is not used.
         /// </summary>
-        async Task<int> LoadDatabase(string CustID)
+        async Task<int> LoadDatabase(string TechID)
         {
             return await Task.Run<int>(() =>
             {

@@ -35,8 +35,8 @@ namespace ServiceTechnician
     {
         private string IMEI;
         private string TechPhoneNo;
-        private string LATITUTE;
-        private string LONGITIUTE;
+        private string LATITUDE;
+        private string LONGITUDE;
         private string ClosureStatus, ProdSrNo, ImgID, ComplaintID, CustContNo, ClosureID;
 
         int FailureStatus;
@@ -89,7 +89,7 @@ namespace ServiceTechnician
             SetContentView(Resource.Layout.Views_ComplaintDetails);
 
             var btnHome = FindViewById<ImageButton>(Resource.Id.linearLayoutTechHome_Edit);
-            var btnLogout = FindViewById<ImageButton>(Resource.Id.linearLayoutTechLogout);
+            var btnSearchItemCode = FindViewById<ImageButton>(Resource.Id.linearLayoutTechLogout);
 
             Sms_services SMS = new Sms_services();
             spinnerComplaintType = FindViewById<Spinner>(Resource.Id.spinnerCallType);
@@ -193,7 +193,7 @@ namespace ServiceTechnician
                 StartActivity(typeof(clsHomeScreen));
             };
 
-            btnLogout.Click += SearchItemCode_Click;
+            btnSearchItemCode.Click += SearchItemCode_Click;
 
             TelephonyManager telephonyManager = (TelephonyManager)GetSystemService(TelephonyService);
             IMEI = telephonyManager.DeviceId;
@@ -223,15 +223,15 @@ namespace ServiceTechnician
 
                                 try
                                 {
-                                    DataSet dsCloureID = await Task.Run(() => PELROTRA.ReGenerateSecretCode(ComplaintID));
-                                    if (dsCloureID.Tables.Count > 0 && dsCloureID.Tables[0].Rows.Count > 0)
+                                    DataSet dsClosureID = await Task.Run(() => PELROTRA.ReGenerateSecretCode(ComplaintID));
+                                    if (dsClosureID.Tables.Count > 0 && dsClosureID.Tables[0].Rows.Count > 0)
                                     {
-                                        ClosureID = dsCloureID.Tables[0].Rows[0][0].ToString();
+                                        ClosureID = dsClosureID.Tables[0].Rows[0][0].ToString();
 
-                                        await UpdateSecretCode(ComplaintID, dsCloureID.Tables[0].Rows[0][0].ToString());
+                                        await UpdateSecretCode(ComplaintID, dsClosureID.Tables[0].Rows[0][0].ToString());
 
                                         Toast.MakeText(this, "Secret Code generated successfully", ToastLength.Long).Show();
-                                        await Task.Run(() => SMS.SendTextSMS("SMS_USER_PLACEHOLDER", "SMS_PASSWORD_PLACEHOLDER", CustContNo, "Dear Customer, Regenerated secret code for Call No " + ComplaintID + " is " + dsCloureID.Tables[0].Rows[0][0].ToString() + ".Please share Secret Code with engineer on call resolution. Obritia Customer Care.", "SVCTEC"));
+                                        await Task.Run(() => SMS.SendTextSMS("SMS_USER_PLACEHOLDER", "SMS_PASSWORD_PLACEHOLDER", CustContNo, "Dear Customer, Regenerated secret code for Call No " + ComplaintID + " is " + dsClosureID.Tables[0].Rows[0][0].ToString() + ".Please share Secret Code with engineer on call resolution. Obritia Customer Care.", "SVCTEC"));
                                     }
                                 }
                                 catch (Exception Ex)
@@ -450,7 +450,7 @@ namespace ServiceTechnician
 
                 var opts = new ZXing.Mobile.MobileBarcodeScanningOptions();
                 opts.PossibleFormats = new List<ZXing.BarcodeFormat>() { ZXing.BarcodeFormat.QR_CODE };
-                new Task(autoFoucsCam).Start();
+                new Task(autoFocusCam).Start();
 
                 var result = await scanner.Scan(opts);
 
@@ -560,7 +560,7 @@ namespace ServiceTechnician
             };
         }
 
-        async void autoFoucsCam()
+        async void autoFocusCam()
         {
             await Task.Delay(2000);
             scanner.AutoFocus();
@@ -606,8 +606,8 @@ namespace ServiceTechnician
 
         public void OnLocationChanged(Location location)
         {
-            LATITUTE = location.Latitude.ToString();
-            LONGITIUTE = location.Longitude.ToString();
+            LATITUDE = location.Latitude.ToString();
+            LONGITUDE = location.Longitude.ToString();
         }
 
         public void OnProviderDisabled(string provider)
@@ -747,21 +747,21 @@ namespace ServiceTechnician
 
             try
             {
-                List<OfflineComplaint> lstBU = fetchBU();
-                this.lstBU.Add(new CItem { ID = "0", Values = "Select BU" });
+                List<OfflineComplaint> lstBUDetails = fetchBU();
+                lstBU.Add(new CItem { ID = "0", Values = "Select BU" });
 
-                foreach (OfflineComplaint val in lstBU)
+                foreach (OfflineComplaint val in lstBUDetails)
                 {
-                    this.lstBU.Add(new CItem { ID = val.FirstName, Values = val.LastName });
+                    lstBU.Add(new CItem { ID = val.FirstName, Values = val.LastName });
                 }
 
-                ArrayAdapter spinnerArrayAdapterBU = new ArrayAdapter(this, Resource.Layout.spinner_dropdown_item, this.lstBU);
+                ArrayAdapter spinnerArrayAdapterBU = new ArrayAdapter(this, Resource.Layout.spinner_dropdown_item, lstBU);
                 spinnerArrayAdapterBU.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
                 spinnerBU.Adapter = spinnerArrayAdapterBU;
 
                 for (int i = 0; i < spinnerArrayAdapterBU.Count; i++)
                 {
-                    CItem pair = this.lstBU[i];
+                    CItem pair = lstBU[i];
                     if (BU == pair.ID)
                     {
                         spinnerBU.SetSelection(i);
@@ -860,7 +860,7 @@ namespace ServiceTechnician
 
         private List<OfflineComplaint> fetchBU()
         {
-            List<OfflineComplaint> lstCourses = new List<OfflineComplaint>();
+            List<OfflineComplaint> lstDetails = new List<OfflineComplaint>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -868,19 +868,19 @@ namespace ServiceTechnician
 
                 var queryResults = db.Query<OfflineComplaint>(strFetches);
 
-                lstCourses = queryResults.ToList();
+                lstDetails = queryResults.ToList();
 
-                return lstCourses;
+                return lstDetails;
             }
             catch (SQLite.SQLiteException)
             {
-                return lstCourses;
+                return lstDetails;
             }
         }
 
         private List<SECONDARY_DEFECT_MASTER> fetchSecondaryDefect(string strPD, string strPG)
         {
-            List<SECONDARY_DEFECT_MASTER> lstCourses = new List<SECONDARY_DEFECT_MASTER>();
+            List<SECONDARY_DEFECT_MASTER> lstDetails = new List<SECONDARY_DEFECT_MASTER>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -890,18 +890,18 @@ namespace ServiceTechnician
                 string[] strReturn = { strPD, strPG, strPD };
                 var queryResults = db.Query<SECONDARY_DEFECT_MASTER>(strFetches, strReturn);
 
-                lstCourses = queryResults.ToList();
+                lstDetails = queryResults.ToList();
 
-                return lstCourses;
+                return lstDetails;
             }
             catch (SQLite.SQLiteException)
             {
-                return lstCourses;
+                return lstDetails;
             }
         }
         private List<PRIMARY_DEFECT_MASTER> fetchPrimaryDefect(string strPG)
         {
-            List<PRIMARY_DEFECT_MASTER> lstCourses = new List<PRIMARY_DEFECT_MASTER>();
+            List<PRIMARY_DEFECT_MASTER> lstDetails = new List<PRIMARY_DEFECT_MASTER>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -911,19 +911,19 @@ namespace ServiceTechnician
 
                 var queryResults = db.Query<PRIMARY_DEFECT_MASTER>(strFetches, strReturn);
 
-                lstCourses = queryResults.ToList();
+                lstDetails = queryResults.ToList();
 
-                return lstCourses;
+                return lstDetails;
             }
             catch (SQLite.SQLiteException)
             {
-                return lstCourses;
+                return lstDetails;
             }
         }
 
         private List<clsOfflineComplaintList> fetchComplaintDetails(string strComplaintNo)
         {
-            List<clsOfflineComplaintList> lstCourses = new List<clsOfflineComplaintList>();
+            List<clsOfflineComplaintList> lstDetails = new List<clsOfflineComplaintList>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -932,18 +932,18 @@ namespace ServiceTechnician
 
                 var queryResults = db.Query<clsOfflineComplaintList>(strFetchesCom, strReturn);
 
-                lstCourses = queryResults.ToList();
+                lstDetails = queryResults.ToList();
 
-                return lstCourses;
+                return lstDetails;
             }
             catch (SQLite.SQLiteException)
             {
-                return lstCourses;
+                return lstDetails;
             }
         }
         private List<OfflineComplaint> fetchBUName(string BUID)
         {
-            List<OfflineComplaint> lstCourses = new List<OfflineComplaint>();
+            List<OfflineComplaint> lstDetails = new List<OfflineComplaint>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -952,19 +952,19 @@ namespace ServiceTechnician
 
                 var queryResults = db.Query<OfflineComplaint>(strFetchesCom, strReturn);
 
-                lstCourses = queryResults.ToList();
+                lstDetails = queryResults.ToList();
 
-                return lstCourses;
+                return lstDetails;
             }
             catch (SQLite.SQLiteException)
             {
-                return lstCourses;
+                return lstDetails;
             }
         }
 
         private List<cdProdGroup> fetchProdGroup(string strBU)
         {
-            List<cdProdGroup> lstPGCourses = new List<cdProdGroup>();
+            List<cdProdGroup> lstPGDetails = new List<cdProdGroup>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -973,20 +973,20 @@ namespace ServiceTechnician
 
                 var queryResults = db.Query<cdProdGroup>(strFetches, strReturn);
 
-                lstPGCourses = queryResults.ToList();
+                lstPGDetails = queryResults.ToList();
 
-                return lstPGCourses;
+                return lstPGDetails;
 
             }
             catch (SQLite.SQLiteException)
             {
-                return lstPGCourses;
+                return lstPGDetails;
             }
         }
 
         private List<csPT_Model> fetchProdType_Model(string strBU, string strPG, string strPT, string type)
         {
-            List<csPT_Model> lstPTCourses = new List<csPT_Model>();
+            List<csPT_Model> lstPTDetails = new List<csPT_Model>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -996,28 +996,28 @@ namespace ServiceTechnician
                     strFetchesNew = "SELECT DISTINCT SEGMENT4,TYPE FROM csPT_Model where dvsn_cd= (SELECT  dvsn_cd FROM cdProdGroup WHERE DVSN_CD=? and diq_pg_cd_ebs=?) AND DIQ_PG_CD=? and UPPER(type) NOT IN('SPARES','GIFT','ACCESSORIES','NO TYPE','INCOMPLETE PRODUCT')";
                     string[] strReturn = { strBU, strPG, strPG };
                     var queryResults = db.Query<csPT_Model>(strFetchesNew, strReturn);
-                    lstPTCourses = queryResults.ToList();
+                    lstPTDetails = queryResults.ToList();
                 }
                 else
                 {
                     strFetchesNew = "SELECT itm_cd, itm_nm FROM csPT_Model WHERE SEGMENT4=?  AND DIQ_PG_CD=? and itm_type = 'FG'";
                     string[] strReturn = { strPT, strPG };
                     var queryResults = db.Query<csPT_Model>(strFetchesNew, strReturn);
-                    lstPTCourses = queryResults.ToList();
+                    lstPTDetails = queryResults.ToList();
                 }
 
-                return lstPTCourses;
+                return lstPTDetails;
 
             }
             catch (SQLite.SQLiteException)
             {
-                return lstPTCourses;
+                return lstPTDetails;
             }
         }
 
         private List<csPT_Model> fetchDetailsOnModelNo(string itmcd)
         {
-            List<csPT_Model> lstPTCourses = new List<csPT_Model>();
+            List<csPT_Model> lstPTDetails = new List<csPT_Model>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -1026,20 +1026,20 @@ namespace ServiceTechnician
 
                 var queryResults = db.Query<csPT_Model>(strFetches, strReturn);
 
-                lstPTCourses = queryResults.ToList();
+                lstPTDetails = queryResults.ToList();
 
-                return lstPTCourses;
+                return lstPTDetails;
 
             }
             catch (SQLite.SQLiteException)
             {
-                return lstPTCourses;
+                return lstPTDetails;
             }
         }
 
         private List<clsVendorNo> fetchVendorNo(string strModel)
         {
-            List<clsVendorNo> lstVendorCourses = new List<clsVendorNo>();
+            List<clsVendorNo> lstVendorDetails = new List<clsVendorNo>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -1048,20 +1048,20 @@ namespace ServiceTechnician
 
                 var queryResults = db.Query<clsVendorNo>(strFetches, strReturn);
 
-                lstVendorCourses = queryResults.ToList();
+                lstVendorDetails = queryResults.ToList();
 
-                return lstVendorCourses;
+                return lstVendorDetails;
 
             }
             catch (SQLite.SQLiteException)
             {
-                return lstVendorCourses;
+                return lstVendorDetails;
             }
         }
 
         private List<TERTIARY_DEFECT_MASTER> fetchTertiaryDefect(string strSecondaryDefect, string strPGCD)
         {
-            List<TERTIARY_DEFECT_MASTER> lstCourses = new List<TERTIARY_DEFECT_MASTER>();
+            List<TERTIARY_DEFECT_MASTER> lstDetails = new List<TERTIARY_DEFECT_MASTER>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -1075,19 +1075,19 @@ namespace ServiceTechnician
 
                 var queryResults = db.Query<TERTIARY_DEFECT_MASTER>(strFetches, strReturn);
 
-                lstCourses = queryResults.ToList();
+                lstDetails = queryResults.ToList();
 
-                return lstCourses;
+                return lstDetails;
             }
             catch (SQLite.SQLiteException)
             {
-                return lstCourses;
+                return lstDetails;
             }
         }
 
         private List<clsOfflineComplaintList> fetchResolvedComplaint(string strComplaintNo)
         {
-            List<clsOfflineComplaintList> lstCourses = new List<clsOfflineComplaintList>();
+            List<clsOfflineComplaintList> lstDetails = new List<clsOfflineComplaintList>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -1096,19 +1096,19 @@ namespace ServiceTechnician
 
                 var queryResults = db.Query<clsOfflineComplaintList>(strFetchesCom, strReturn);
 
-                lstCourses = queryResults.ToList();
+                lstDetails = queryResults.ToList();
 
-                return lstCourses;
+                return lstDetails;
             }
             catch (Exception)
             {
-                return lstCourses;
+                return lstDetails;
             }
         }
 
         private List<clsTechDetails> fetchTechCompDetails(string strComplaintNo)
         {
-            List<clsTechDetails> lstCourses = new List<clsTechDetails>();
+            List<clsTechDetails> lstDetails = new List<clsTechDetails>();
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
@@ -1117,13 +1117,13 @@ namespace ServiceTechnician
 
                 var queryResults = db.Query<clsTechDetails>(strFetchesCom, strReturn);
 
-                lstCourses = queryResults.ToList();
+                lstDetails = queryResults.ToList();
 
-                return lstCourses;
+                return lstDetails;
             }
             catch (Exception)
             {
-                return lstCourses;
+                return lstDetails;
             }
         }
 
@@ -1715,16 +1715,16 @@ namespace ServiceTechnician
                     {
                         TechPhoneNo = "NA";
                     }
-                    if (string.IsNullOrEmpty(LATITUTE))
+                    if (string.IsNullOrEmpty(LATITUDE))
                     {
-                        LATITUTE = "NA";
+                        LATITUDE = "NA";
                     }
-                    if (string.IsNullOrEmpty(LONGITIUTE))
+                    if (string.IsNullOrEmpty(LONGITUDE))
                     {
-                        LONGITIUTE = "NA";
+                        LONGITUDE = "NA";
                     }
                     string strInsertCompTechDetails = "INSERT INTO clsTechDetails(COMPLAINTCODE,TECHNICIANID,IMEI,PHONENO,LATITUDE,LONGITUDE,UPDATEDATE) VALUES (?,?,?,?,?,?,?)";
-                    string[] insertCompTech = { ComplaintID, clsCommon.TechID, IMEI, TechPhoneNo, LATITUTE, LONGITIUTE, dateStr };
+                    string[] insertCompTech = { ComplaintID, clsCommon.TechID, IMEI, TechPhoneNo, LATITUDE, LONGITUDE, dateStr };
                     SQLite.SQLiteCommand insertCompTechCommand = db.CreateCommand(strInsertCompTechDetails, insertCompTech);
                     insertCompTechCommand.ExecuteNonQuery();
 
@@ -1751,10 +1751,10 @@ namespace ServiceTechnician
                                     if (dsCompTechDetails.Tables.Count > 0 && dsCompTechDetails.Tables[0].Rows.Count <= 0)
                                     {
                                         // Insert Technician IMEI Nos , Phone , latitude & longitude    
-                                        List<clsTechDetails> lstConfimCompDetails = fetchTechCompDetails(val.COMPLAINTCODE);
-                                        if (lstConfimCompDetails.Count > 0)
+                                        List<clsTechDetails> lstConfirmCompDetails = fetchTechCompDetails(val.COMPLAINTCODE);
+                                        if (lstConfirmCompDetails.Count > 0)
                                         {
-                                            foreach (clsTechDetails valConfirm in lstConfimCompDetails)
+                                            foreach (clsTechDetails valConfirm in lstConfirmCompDetails)
                                             {
                                                 PELROTRA.InsertTechCallDetails(valConfirm.COMPLAINTCODE, valConfirm.TECHNICIANID, valConfirm.IMEI, valConfirm.PHONENO, valConfirm.LATITUDE, valConfirm.LONGITUDE);
                                             }

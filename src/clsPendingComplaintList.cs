@@ -62,10 +62,10 @@ namespace ServiceTechnician
             // code bound at this position.
             View parentView = listAdapter.GetView(e.Position, null, null);
             TextView textComp = parentView.FindViewById<TextView>(Resource.Id.textComp);
-            Intent activity2 = new Intent(this, typeof(clsComplaintDetails));
+            Intent detailsIntent = new Intent(this, typeof(clsComplaintDetails));
             // The details screen receives the complaint code under the key "CallID".
-            activity2.PutExtra("CallID", textComp.Text);
-            StartActivity(activity2);
+            detailsIntent.PutExtra("CallID", textComp.Text);
+            StartActivity(detailsIntent);
         }
 
         public void OnListItemClick(object sender, AdapterView.ItemClickEventArgs e)
