@@ -543,9 +543,9 @@ namespace ServiceTechnician
                                 txtPT.Text = val.TYPE;
                                 txtModel.Text = val.ITM_NM;
 
-                                List<OfflineComplaint> lstDetailsCurrLoc = fetchBUName(val.DVSN_CD);
+                                List<OfflineComplaint> lstBUName = fetchBUName(val.DVSN_CD);
 
-                                foreach (OfflineComplaint valCurr in lstDetailsCurrLoc)
+                                foreach (OfflineComplaint valCurr in lstBUName)
                                 {
                                     txtBU.Text = valCurr.LastName;
                                 }
@@ -844,10 +844,10 @@ namespace ServiceTechnician
             try
             {
                 using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
-                string strInsertLocation = "UPDATE clsOfflineComplaintList Set CLOSUREID = ? WHERE COMPLAINTCODE = ?";
-                string[] insertLocation = { strSecretCode, strCompCode };
-                SQLite.SQLiteCommand insertLocationCommand = db.CreateCommand(strInsertLocation, insertLocation);
-                insertLocationCommand.ExecuteNonQuery();
+                string strUpdateCode = "UPDATE clsOfflineComplaintList Set CLOSUREID = ? WHERE COMPLAINTCODE = ?";
+                string[] updateCode = { strSecretCode, strCompCode };
+                SQLite.SQLiteCommand updateCodeCommand = db.CreateCommand(strUpdateCode, updateCode);
+                updateCodeCommand.ExecuteNonQuery();
 
                 val = 1;
             }
@@ -1663,28 +1663,28 @@ namespace ServiceTechnician
 
         private int LoadSaveComplaintDetails()
         {
-            int ClsID = 0;
+            int intResult = 0;
             try
             {
                 ////////////// Update complaint details in local database ///////////////////////////////////
                 if (txtSecretCode.Text.Trim() == "")
                 {
                     ClosureStatus = "0";
-                    ClsID = 0;
+                    intResult = 0;
                 }
                 else
                 {
                     if (txtSecretCode.Text == ClosureID)
                     {
                         ClosureStatus = "1";
-                        ClsID = 0;
+                        intResult = 0;
                     }
                     else
                     {
-                        ClsID = 3;
+                        intResult = 3;
                     }
                 }
-                if (ClsID == 0)
+                if (intResult == 0)
                 {
                     using SQLite.SQLiteConnection db = new SQLite.SQLiteConnection(clsCommon.dbpath);
                     DateTime date = DateTime.Now;
@@ -1728,7 +1728,7 @@ namespace ServiceTechnician
                     SQLite.SQLiteCommand insertCompTechCommand = db.CreateCommand(strInsertCompTechDetails, insertCompTech);
                     insertCompTechCommand.ExecuteNonQuery();
 
-                    ClsID = 1;
+                    intResult = 1;
 
                     //////////////////// Update complaints to Server if Online //////////////////////
                     if (Online)
@@ -1870,9 +1870,9 @@ namespace ServiceTechnician
             }
             catch (Exception)
             {
-                ClsID = 2;
+                intResult = 2;
             }
-            return ClsID;
+            return intResult;
         }
 
         private string WarrantyStatus()
